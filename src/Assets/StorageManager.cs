@@ -42,6 +42,7 @@ public class StorageManager : MonoBehaviour
 
 	void Start()
 	{
+		SetLanguage();
 		SetCardInfo();
 		ActivePossessCard ();
 	}

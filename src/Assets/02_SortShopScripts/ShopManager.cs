@@ -54,6 +54,7 @@ public class ShopManager : MonoBehaviour
     }
     private void Start()
     {
+        SetShopLanguage();
         InitCalculateCurrentState();
         ItemCalculatePrice();
     }

@@ -64,7 +64,7 @@ public class SummonEnemy : Enemy
         if (coll.CompareTag("Ahri"))
         {
             if (continousDamaged) return;
-            TakeDamage(gameManager.AD, true);
+            TakeDamage(gameManager.AttackDamage, true);
             
             Knockback(gameManager.ahriKnockPower);
             ahriAttackParticle.transform.position = transform.position;

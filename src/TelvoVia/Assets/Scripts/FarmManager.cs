@@ -217,6 +217,7 @@ public class FarmManager : MonoBehaviour
 
     public void CalculateAllPoroNumber()
 	{
+        allPoroNumber = 0;
         for (int i = 0; i < DataManager.Instance.poroNum.Length; i++)
             allPoroNumber += DataManager.Instance.poroNum[i];
     }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MeleeEnemy : Enemy
+{
+    public bool shieldOn;
+}
