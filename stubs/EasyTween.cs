@@ -1,19 +1,21 @@
-// Stand-in for the EasyTween UI asset (not its code): a panel with an open and a closed state that
-// OpenCloseObjectAnimation turns into the other one over GetAnimationDuration() seconds. It only keeps
-// the state and the timer (nothing is drawn, no object is activated or deactivated); the scene may attach
-// animationEnded, run with the state reached (true = opened), as the inspector's end-of-animation event.
+// Stand-in for the EasyTween UI asset (not its code): a panel with an open and a closed state;
+// OpenCloseObjectAnimation turns it into the other state over GetAnimationDuration() seconds (scaled
+// time, or unscaled after SetUnscaledTimeAnimation(true)). Nothing is drawn or moved and no object is
+// activated or deactivated. The scene may attach animationEnded, the inspector's end-of-animation event,
+// run with the state reached (true = opened).
+using System;
 using UnityEngine;
 
 public class EasyTween : MonoBehaviour
 {
     public RectTransform rectTransform;
     public float duration = 0.3f;
-    public System.Action<bool> animationEnded;
+    public Action<bool> animationEnded;
 
-    private bool opened;
-    private bool unscaledTime;
-    private bool animating;
-    private float timeLeft;
+    bool opened;
+    bool unscaledTime;
+    bool animating;
+    float timeLeft;
 
     public void OpenCloseObjectAnimation()
     {
@@ -22,20 +24,9 @@ public class EasyTween : MonoBehaviour
         timeLeft = GetAnimationDuration();
     }
 
-    public void ChangeSetState(bool opened)
-    {
-        this.opened = opened;
-    }
-
-    public void SetUnscaledTimeAnimation(bool unscaled)
-    {
-        unscaledTime = unscaled;
-    }
-
-    public float GetAnimationDuration()
-    {
-        return duration;
-    }
+    public void ChangeSetState(bool opened) => this.opened = opened;
+    public void SetUnscaledTimeAnimation(bool unscaled) => unscaledTime = unscaled;
+    public float GetAnimationDuration() => duration;
 
     void Update()
     {
@@ -45,7 +36,6 @@ public class EasyTween : MonoBehaviour
         if (timeLeft > 0f)
             return;
         animating = false;
-        if (animationEnded != null)
-            animationEnded(opened);
+        animationEnded?.Invoke(opened);
     }
 }

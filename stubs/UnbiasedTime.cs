@@ -5,8 +5,5 @@ public class UnbiasedTime
 {
     public static readonly UnbiasedTime Instance = new UnbiasedTime();
 
-    public DateTime Now()
-    {
-        return DateTime.Now;
-    }
+    public DateTime Now() => DateTime.Now;
 }

@@ -14,84 +14,48 @@ namespace GooglePlayGames.BasicApi
     {
         public class Builder
         {
-            public Builder EnableSavedGames()
-            {
-                return this;
-            }
-
-            public PlayGamesClientConfiguration Build()
-            {
-                return new PlayGamesClientConfiguration();
-            }
+            public Builder EnableSavedGames() => this;
+            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration();
         }
     }
 
-    public enum DataSource
-    {
-        ReadCacheOrNetwork
-    }
+    public enum DataSource { ReadCacheOrNetwork }
 }
 
 namespace GooglePlayGames
 {
     public class PlayGamesPlatform : ISocialPlatform
     {
-        private static PlayGamesPlatform instance;
+        static PlayGamesPlatform instance;
 
-        private readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
-        private readonly Dictionary<string, long> scores = new Dictionary<string, long>();
-        private readonly ISavedGameClient savedGame = new FolderSavedGameClient();
+        readonly LocalUser user = new LocalUser();
+        readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 
         // Each InitializeInstance starts a new session: signed out, no scores.
-        public static void InitializeInstance(PlayGamesClientConfiguration configuration)
-        {
-            instance = new PlayGamesPlatform();
-        }
+        public static void InitializeInstance(PlayGamesClientConfiguration configuration) => instance = new PlayGamesPlatform();
+        public static PlayGamesPlatform Instance => instance ??= new PlayGamesPlatform();
+        public static void Activate() => Social.Active = Instance;
 
-        public static PlayGamesPlatform Instance
-        {
-            get { return instance ??= new PlayGamesPlatform(); }
-        }
-
-        public static void Activate()
-        {
-            Social.Active = Instance;
-        }
-
-        public ILocalUser localUser
-        {
-            get { return user; }
-        }
-
-        public ISavedGameClient SavedGame
-        {
-            get { return savedGame; }
-        }
+        public ILocalUser localUser => user;
+        public ISavedGameClient SavedGame { get; } = new FolderSavedGameClient();
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
             scores[board] = score;
-            if (callback != null)
-                callback(true);
+            callback?.Invoke(true);
         }
 
-        public void ShowLeaderboardUI(string board)
-        {
-            long score;
-            Console.WriteLine(scores.TryGetValue(board, out score)
-                ? "Leaderboard " + board + ": " + score
-                : "Leaderboard " + board + ": no score");
-        }
+        public void ShowLeaderboardUI(string board) =>
+            Console.WriteLine("Leaderboard " + board + ": " + (scores.TryGetValue(board, out long score) ? score.ToString() : "no score"));
 
-        private class PlayGamesLocalUser : ILocalUser
+        sealed class LocalUser : ILocalUser
         {
             public bool authenticated { get; private set; }
 
             public void Authenticate(Action<bool> callback)
             {
                 authenticated = true;
-                if (callback != null)
-                    callback(true);
+                callback?.Invoke(true);
             }
         }
     }

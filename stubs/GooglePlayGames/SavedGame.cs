@@ -1,5 +1,5 @@
 // Stand-in for the Google Play Games saved-game client (not its code): the cloud server is not rebuilt;
-// each saved game is a file "<name>.sav" in the folder named by the environment variable AHRI_CLOUD
+// each saved game is the file "<name>.sav" in the folder named by the environment variable AHRI_CLOUD
 // (default "cloudsaves" in the working folder), read each time it is needed. Callbacks run at once.
 using System;
 using System.IO;
@@ -7,54 +7,30 @@ using GooglePlayGames.BasicApi;
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum ConflictResolutionStrategy
-    {
-        UseLongestPlaytime
-    }
-
-    public enum SavedGameRequestStatus
-    {
-        Success,
-        InternalError
-    }
-
-    public enum SelectUIStatus
-    {
-        SavedGameSelected,
-        UserClosedUI
-    }
+    public enum ConflictResolutionStrategy { UseLongestPlaytime }
+    public enum SavedGameRequestStatus { Success, InternalError }
+    public enum SelectUIStatus { SavedGameSelected, UserClosedUI }
 
     public interface ISavedGameMetadata
     {
         string Filename { get; }
     }
 
-    // The stand-in keeps only the bytes, so the update's played time and description are dropped.
+    // Only the bytes are kept, so the played time and description are dropped.
     public class SavedGameMetadataUpdate
     {
         public class Builder
         {
-            public Builder WithUpdatedPlayedTime(TimeSpan playedTime)
-            {
-                return this;
-            }
-
-            public Builder WithUpdatedDescription(string description)
-            {
-                return this;
-            }
-
-            public SavedGameMetadataUpdate Build()
-            {
-                return new SavedGameMetadataUpdate();
-            }
+            public Builder WithUpdatedPlayedTime(TimeSpan playedTime) => this;
+            public Builder WithUpdatedDescription(string description) => this;
+            public SavedGameMetadataUpdate Build() => new SavedGameMetadataUpdate();
         }
     }
 
     public interface ISavedGameClient
     {
-        void OpenWithAutomaticConflictResolution(string filename, DataSource source,
-            ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+        void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
         void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate update, byte[] data,
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
         void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> callback);
@@ -62,48 +38,46 @@ namespace GooglePlayGames.BasicApi.SavedGame
             Action<SelectUIStatus, ISavedGameMetadata> callback);
     }
 
-    internal class FolderSavedGameClient : ISavedGameClient
+    sealed class FolderSavedGameClient : ISavedGameClient
     {
-        private const string Extension = ".sav";
+        const string Extension = ".sav";
 
-        private class Metadata : ISavedGameMetadata
+        sealed class Metadata : ISavedGameMetadata
         {
-            public string Filename { get; set; }
+            public Metadata(string filename) => Filename = filename;
+            public string Filename { get; }
         }
 
-        private static string Folder()
+        static string Folder()
         {
             string folder = Environment.GetEnvironmentVariable("AHRI_CLOUD");
             return string.IsNullOrEmpty(folder) ? "cloudsaves" : folder;
         }
 
-        private static string PathOf(ISavedGameMetadata metadata)
-        {
-            return Path.Combine(Folder(), metadata.Filename + Extension);
-        }
+        static string PathOf(ISavedGameMetadata metadata) => Path.Combine(Folder(), metadata.Filename + Extension);
 
-        public void OpenWithAutomaticConflictResolution(string filename, DataSource source,
-            ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
-        {
-            callback(SavedGameRequestStatus.Success, new Metadata { Filename = filename });
-        }
+        // A name that has no file yet is a new saved game; it gets its file on the first CommitUpdate.
+        public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback) =>
+            callback(SavedGameRequestStatus.Success, new Metadata(filename));
 
         public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate update, byte[] data,
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
+            var status = SavedGameRequestStatus.Success;
             try
             {
                 Directory.CreateDirectory(Folder());
                 File.WriteAllBytes(PathOf(metadata), data);
-                callback(SavedGameRequestStatus.Success, metadata);
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
-                callback(SavedGameRequestStatus.InternalError, metadata);
+                status = SavedGameRequestStatus.InternalError;
             }
+            callback(status, metadata);
         }
 
-        // A saved game opened but never written holds no data yet.
+        // A saved game that was never written holds no data yet.
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> callback)
         {
             byte[] data;
@@ -120,6 +94,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             callback(SavedGameRequestStatus.Success, data);
         }
 
+        // Picks the first saved game in the folder (by name), as if the player had chosen it.
         public void ShowSelectSavedGameUI(string title, uint maxDisplayed, bool allowCreate, bool allowDelete,
             Action<SelectUIStatus, ISavedGameMetadata> callback)
         {
@@ -131,7 +106,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 return;
             }
             Array.Sort(files, StringComparer.Ordinal);
-            callback(SelectUIStatus.SavedGameSelected, new Metadata { Filename = Path.GetFileNameWithoutExtension(files[0]) });
+            callback(SelectUIStatus.SavedGameSelected, new Metadata(Path.GetFileNameWithoutExtension(files[0])));
         }
     }
 }

@@ -111,11 +111,10 @@ public class Enemy : MonoBehaviour
 
     IEnumerator KnockbackMove(float power)
     {
-        float dir = transform.position.x >= gameManager.ahri.transform.position.x ? 1f : -1f;
         float timer = 0;
         while (timer < knockbackTime)
         {
-            transform.Translate(dir * power * Time.deltaTime, 0, 0);
+            transform.Translate(power * Time.deltaTime, 0, 0);
             timer += Time.deltaTime;
             yield return null;
         }
