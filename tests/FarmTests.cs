@@ -260,6 +260,21 @@ public class FarmTests : FarmPlay
     }
 
     [Fact]
+    public void RankPostsTheStageUnlessItLooksForgedAndTheLinksOpenTheStudioPages()
+    {
+        Restart(() => { Data.currentStage = 120; Data.sumOfPlayTime = 20000; });
+        Do("send OptionController ClickRankButton");
+        Assert.Contains("Leaderboard LEADERBOARD_ID_PLACEHOLDER: 120", output.ToString());
+        Restart(() => { Data.currentStage = 121; Data.sumOfPlayTime = 100; });    // over stage 100 in under 3 hours
+        Do("send OptionController ClickRankButton");
+        Assert.DoesNotContain(": 121", output.ToString());
+        Do("send OptionController ClickFacebookButton true");
+        Do("send OptionController ClickFacebookButton false");
+        Assert.Contains("OpenURL: https://social.example/developer-page", output.ToString());
+        Assert.Contains("OpenURL: https://social.example/studio-page", output.ToString());
+    }
+
+    [Fact]
     public void HelpPagesWrapAroundBothWays()
     {
         Start();
