@@ -55,7 +55,7 @@ static class Blank
 
     static bool Serializable(Type type)
     {
-        return type.IsClass && type.IsSerializable && type.Assembly == typeof(GameManager).Assembly;
+        return type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly == typeof(GameManager).Assembly;
     }
 
     static object Make(Type type, object value, GameObject parent, string name)
