@@ -29,7 +29,26 @@ namespace GoogleMobileAds.Api
     {
     }
 
-    public class RewardBasedVideoAd
+    // What both kinds of ad share: loaded once, shown once, the showing printed.
+    public abstract class Ad
+    {
+        protected bool loaded;
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        protected bool Showing(string line)
+        {
+            if (!loaded) return false;
+            loaded = false;
+            Console.WriteLine(line);
+            return true;
+        }
+    }
+
+    public class RewardBasedVideoAd : Ad
     {
         internal static RewardBasedVideoAd instance;
         public static RewardBasedVideoAd Instance
@@ -40,33 +59,22 @@ namespace GoogleMobileAds.Api
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        private bool loaded;
-
         public void LoadAd(AdRequest request, string adUnitId)
         {
             loaded = true;
         }
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
         public void Show()
         {
-            if (!loaded) return;
-            loaded = false;
-            Console.WriteLine("Ad: rewarded video watched");
+            if (!Showing("Ad: rewarded video watched")) return;
             OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 
-    public class InterstitialAd
+    public class InterstitialAd : Ad
     {
         public event EventHandler<EventArgs> OnAdClosed;
-
-        private bool loaded;
 
         public InterstitialAd(string adUnitId)
         {
@@ -77,16 +85,9 @@ namespace GoogleMobileAds.Api
             loaded = true;
         }
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
         public void Show()
         {
-            if (!loaded) return;
-            loaded = false;
-            Console.WriteLine("Ad: full-screen ad shown");
+            if (!Showing("Ad: full-screen ad shown")) return;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
