@@ -93,6 +93,12 @@ public static class GameHost
             output.WriteLine("items " + string.Join(" ", data.itemLevel) + "; cards " + string.Join(" ", data.cardLevel)
                 + "; skins " + string.Join(" ", data.possessSkin.Select(s => s ? 1 : 0)) + ", wearing " + data.currentSkinNum);
         }
+        SoundManager sound = SoundManager.Instance;
+        if (sound != null)
+        {
+            output.WriteLine("music " + (sound.BGMSource.clip != null ? sound.BGMSource.clip.name : "none") + (sound.BGMSource.isPlaying ? " playing" : " stopped")
+                + ", volume " + sound.BGMSource.volume.ToString("0.##", CultureInfo.InvariantCulture) + "; effects volume " + sound.SFXSource.volume.ToString("0.##", CultureInfo.InvariantCulture));
+        }
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
             if (!string.IsNullOrEmpty(text.text)) output.WriteLine("  " + text.gameObject.name + ": " + text.text.Replace("\n", " / "));

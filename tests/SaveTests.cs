@@ -133,6 +133,17 @@ public class SaveTests : FarmPlay
     }
 
     [Fact]
+    public void OfflineGoldLongAbsenceNeverNegativeWhenMoreBurrowedThanPoros()
+    {
+        Restart(() => { Data.poroNum[0] = 3; Data.burrowedPoroNum = 6; AwayFor(TimeSpan.FromHours(2)); });
+        Assert.Equal(0, Farm.sumOfPoroGold);
+        Assert.Equal("0", Farm.initPoroGoldText.text);
+        double gold = Data.currentGold;
+        Do("send FarmManager GetPoroGold false");
+        Assert.Equal(gold, Data.currentGold);
+    }
+
+    [Fact]
     public void CloudSaveComesBackToAnEmptyDeviceAndTheGameQuits()
     {
         Start();

@@ -226,7 +226,7 @@ public class FarmManager : MonoBehaviour
         if (SaveAndLoad.Instance.CalculateDifferenceTime() > 3600 * 1.5)
         {
             burrowPoroNum = allPoroNumber;
-            sumOfPoroGold += shopManager.shopPro[4].sumAbility / poroSample.pooTime * (1 + ExpManager.Instance.increaePoroGold) * (allPoroNumber - DataManager.Instance.burrowedPoroNum)
+            sumOfPoroGold += shopManager.shopPro[4].sumAbility / poroSample.pooTime * (1 + ExpManager.Instance.increaePoroGold) * Mathf.Max(allPoroNumber - DataManager.Instance.burrowedPoroNum, 0)
                 * 3600 * 1.5 / poroSample.burrowCheckTime ;
             DataManager.Instance.burrowedPoroNum = allPoroNumber;
             eyeImage.sprite = sleepEyeSprite;
