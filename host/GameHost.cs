@@ -35,10 +35,13 @@ public static class GameHost
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0 || words[0].StartsWith("#")) return !EngineHost.QuitRequested;
+        int needed = words[0] == "send" ? 3 : words[0] == "wait" || words[0] == "touch" || words[0] == "key" ? 2 : 1;
+        if (words.Length < needed) { output.WriteLine("missing argument: " + line.Trim()); return !EngineHost.QuitRequested; }
         switch (words[0])
         {
             case "wait":
-                EngineHost.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                if (float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) EngineHost.Wait(seconds);
+                else output.WriteLine("not a number: " + words[1]);
                 break;
             case "send":
                 GameObject target = GameObject.Find(words[1]);

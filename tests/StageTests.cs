@@ -129,6 +129,12 @@ public class StageTests : Play
         Assert.True(DamageDealtBy("send GameManager UseSkill 1", 1) >= 2 * gm.AbilityPower * ExpManager.Instance.WRatio);
         Assert.Equal(gm.MaxHp, gm.currentHp);
         Assert.False(gm.skillButton[1].interactable);
+        // a foxfire that hit is used again: the first shot's four seconds do not end the new one
+        GameObject foxfire = ObjectPooler.current.GetPooledFoxfire();
+        foxfire.transform.position = new Vector3(0, 100, 0);
+        foxfire.SetActive(true);
+        Wait(3.2f);
+        Assert.True(foxfire.activeSelf);
     }
 
     [Fact]
@@ -319,6 +325,20 @@ public class StageTests : Play
     }
 
     [Fact]
+    public void TheStageExitPanelPausesThePlayAndCancelResumesIt()
+    {
+        Start();
+        ToStage();
+        GameManager gm = Gm;
+        Do("send GameManager ExitGameControl");
+        Assert.True(gm.exitPanel.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Do("send GameManager ExitGameControl");
+        Assert.False(gm.exitPanel.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void TheStagePlaysItsThemesMusic()
     {
         Start();
@@ -382,6 +402,22 @@ public class StageTests : Play
     }
 
     [Fact]
+    public void HitsInQuickSuccessionLeaveTheCameraWhereItWas()
+    {
+        Start();
+        ToStage();
+        GameManager gm = Gm;
+        gm.ahriCollider.enabled = gm.kncokbackCollider.enabled = false; // no enemy strikes in between
+        Transform camera = Camera.main.transform;
+        Vector3 at = camera.localPosition;
+        gm.TakeDamage(1);
+        Wait(0.1f);
+        gm.TakeDamage(1);
+        Wait(1);
+        Assert.Equal(at, camera.localPosition);
+    }
+
+    [Fact]
     public void KnockbackResistancePushesAhriLessAndSpiritRushNotAtAll()
     {
         Start();
@@ -422,6 +458,9 @@ public class StageTests : Play
         Assert.Empty(Shown(gm.normalCards));
         Assert.DoesNotContain(0, Shown(gm.skinCards)); // skin 0 is owned
         Assert.False(gm.shuffleButton.activeSelf);
+        int[] skins = Shown(gm.skinCards);
+        Do("send GameManager ActiveSkinPanel " + skins[0]);
+        Assert.All(skins, i => Assert.False(gm.skinCards[i].GetComponent<Button>().interactable)); // one skin a card
     }
 
     [Fact]

@@ -90,5 +90,10 @@ namespace GoogleMobileAds.Api
             if (!Showing("Ad: full-screen ad shown")) return;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy()
+        {
+            loaded = false;
+        }
     }
 }

@@ -4,10 +4,13 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly string className;
         internal AndroidJavaObject(string className) { this.className = className; }
+
+        // No Java reference is held here, so there is nothing to release.
+        public void Dispose() { }
 
         public T GetStatic<T>(string fieldName) =>
             className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity"

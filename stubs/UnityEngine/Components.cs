@@ -48,6 +48,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() => Scheduler.StopAll(this);
         public void Invoke(string methodName, float time) => Scheduler.Invoke(this, methodName, time);
+        public void CancelInvoke(string methodName) => Scheduler.CancelInvoke(this, methodName);
     }
 
     // World position = parent's position + localPosition; rotation and scale are not composed.

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (not Unity's code): coroutines (yield null, WaitForSeconds on scaled time,
-// WaitForSecondsRealtime, nested coroutines) and MonoBehaviour.Invoke on scaled time.
+// WaitForSecondsRealtime, nested coroutines) and MonoBehaviour.Invoke and CancelInvoke on scaled time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -111,12 +111,18 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour target, string method, float time) =>
             invokes.Add(new Call { target = target, method = method, due = Time.now + time });
 
+        internal static void CancelInvoke(MonoBehaviour target, string method)
+        {
+            foreach (var call in invokes) if (ReferenceEquals(call.target, target) && call.method == method) call.done = true;
+        }
+
         internal static void RunInvokes()
         {
             int count = invokes.Count;
             for (int i = 0; i < count; i++)
             {
                 var call = invokes[i];
+                if (call.done) continue;
                 if (call.target.destroyed) { call.done = true; continue; }
                 if (Time.now + 1e-6 < call.due) continue;
                 call.done = true;

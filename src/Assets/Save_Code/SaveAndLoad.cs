@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class SaveAndLoad : MonoBehaviour
@@ -291,16 +292,16 @@ public class SaveAndLoad : MonoBehaviour
 
             #region main load
             DataManager.Instance.currentStage = Int32.Parse(tempStr[0]);
-            DataManager.Instance.currentGold = Double.Parse(tempStr[1]);
-            DataManager.Instance.currentExp = Double.Parse(tempStr[2]);
+            DataManager.Instance.currentGold = Double.Parse(tempStr[1], CultureInfo.InvariantCulture);
+            DataManager.Instance.currentExp = Double.Parse(tempStr[2], CultureInfo.InvariantCulture);
             DataManager.Instance.ahriLevel = Int32.Parse(tempStr[3]);
             DataManager.Instance.getBonusAhri = Boolean.Parse(tempStr[4]);
             DataManager.Instance.getBonusSlime = Boolean.Parse(tempStr[5]);
             DataManager.Instance.getBonusCookie = Boolean.Parse(tempStr[6]);
             DataManager.Instance.getBonusFishing = Boolean.Parse(tempStr[7]);
 
-            DataManager.Instance.foodLeftTime = float.Parse(tempStr[8]);
-            DataManager.Instance.foodAdsLeftTime = float.Parse(tempStr[9]);
+            DataManager.Instance.foodLeftTime = float.Parse(tempStr[8], CultureInfo.InvariantCulture);
+            DataManager.Instance.foodAdsLeftTime = float.Parse(tempStr[9], CultureInfo.InvariantCulture);
 
             DataManager.Instance.currentSkinNum = Int32.Parse(tempStr[10]);
 
@@ -313,7 +314,7 @@ public class SaveAndLoad : MonoBehaviour
             DataManager.Instance.poroCookieTutorialClear = Boolean.Parse(tempStr[17]);
             DataManager.Instance.skinTutorialClear = Boolean.Parse(tempStr[18]);
             DataManager.Instance.rateUs = Boolean.Parse(tempStr[19]);
-            DataManager.Instance.sumOfPlayTime = float.Parse(tempStr[20]);
+            DataManager.Instance.sumOfPlayTime = float.Parse(tempStr[20], CultureInfo.InvariantCulture);
 
             for (int i = 0; i < DataManager.Instance.poroNum.Length; i++)
             {
@@ -356,10 +357,10 @@ public class SaveAndLoad : MonoBehaviour
         saveString += DataManager.Instance.currentStage.ToString() + '%';
 
         // 2 1
-        saveString += DataManager.Instance.currentGold.ToString() + '%';
+        saveString += DataManager.Instance.currentGold.ToString(CultureInfo.InvariantCulture) + '%';
 
         // 3 2
-        saveString += DataManager.Instance.currentExp.ToString() + '%';
+        saveString += DataManager.Instance.currentExp.ToString(CultureInfo.InvariantCulture) + '%';
 
         // 4 3
         saveString += DataManager.Instance.ahriLevel.ToString() + '%';
@@ -377,10 +378,10 @@ public class SaveAndLoad : MonoBehaviour
         saveString += DataManager.Instance.getBonusFishing.ToString() + '%';
 
         // 9 8
-        saveString += DataManager.Instance.foodLeftTime.ToString() + '%';
+        saveString += DataManager.Instance.foodLeftTime.ToString(CultureInfo.InvariantCulture) + '%';
 
         // 10 9
-        saveString += DataManager.Instance.foodAdsLeftTime.ToString() + '%';
+        saveString += DataManager.Instance.foodAdsLeftTime.ToString(CultureInfo.InvariantCulture) + '%';
 
         // 11 10
         saveString += DataManager.Instance.currentSkinNum.ToString() + '%';
@@ -413,7 +414,7 @@ public class SaveAndLoad : MonoBehaviour
         saveString += DataManager.Instance.rateUs.ToString() + '%';
 
         // 21. 20
-        saveString += DataManager.Instance.sumOfPlayTime.ToString() + '%';
+        saveString += DataManager.Instance.sumOfPlayTime.ToString(CultureInfo.InvariantCulture) + '%';
 
         for (int i = 0; i < DataManager.Instance.poroNum.Length; i++)
         {

@@ -413,10 +413,10 @@ public class FirerootManager : MonoBehaviour
 
     public bool IsAppInstalled(string bundleID)
     {
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
 
-        AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+        using AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
         Debug.Log(" ********LaunchOtherApp ");
 
         AndroidJavaObject launchIntent = null;
@@ -433,6 +433,7 @@ public class FirerootManager : MonoBehaviour
         if (launchIntent == null)
             return false;
 
+        launchIntent.Dispose();
         return true;
     }
 }

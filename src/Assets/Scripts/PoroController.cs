@@ -427,7 +427,7 @@ public class PoroController : MonoBehaviour
                 dustEffect.Stop();
 
                 isBurrow = true;
-                DataManager.Instance.burrowedPoroNum++;
+                if (isMoveToSnack == false) DataManager.Instance.burrowedPoroNum++;
             }
             yield return new WaitForSeconds(burrowCheckTime);
         }

@@ -98,6 +98,7 @@ public class AdsManager : MonoBehaviour
 
     void HandleInterstitialClosed(object sender, EventArgs args)
     {
+        interstitial.Destroy();
         RequestInterstitial();
     }
 }

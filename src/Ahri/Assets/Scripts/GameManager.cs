@@ -43,6 +43,7 @@ public class GameManager : MonoBehaviour {
     public GameObject SkillRObject;
     private float idleAhriAnimSpeed;
     private Coroutine stopMotionCor;
+    private Coroutine shakeCameraCor;
 
     public int waveNum = 0;
     public Spawner spawner;
@@ -654,6 +655,7 @@ public class GameManager : MonoBehaviour {
         {
             SoundManager.Instance.CardSelectSound();
             DataManager.Instance.possessSkin[cardNum] = true;
+            CardInteractableOFF();
         }
         if (levelupPoint > 0)
         {
@@ -1360,7 +1362,12 @@ public class GameManager : MonoBehaviour {
         if (damage > 0)
         {
             stopMotionCor = StartCoroutine(StopMotion());
-            StartCoroutine(ShakeCamera());
+            if (shakeCameraCor != null)
+            {
+                StopCoroutine(shakeCameraCor);
+                mainCameraTransform.localPosition = originalPos;
+            }
+            shakeCameraCor = StartCoroutine(ShakeCamera());
         }
 
         if(!EShieldState) currentHp -= Math.Max(UnityEngine.Random.Range((float)damage * .7f, (float)damage * 1.3f) - DefensePower, MaxHp * 0.01);
@@ -1449,9 +1456,10 @@ public class GameManager : MonoBehaviour {
             Time.timeScale = 0;
             exitPanel.SetActive(true);
         }
-        else if(escape && Time.timeScale != 0)
+        else if(escape && Time.timeScale == 0)
         {
             Time.timeScale = tempTimescale;
+            exitPanel.SetActive(false);
         }
         SoundManager.Instance.ClickSound();
         escape = !escape;

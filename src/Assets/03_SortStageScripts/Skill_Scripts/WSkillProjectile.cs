@@ -17,6 +17,7 @@ public class WSkillProjectile : MonoBehaviour {
     {
         SoundManager.Instance.WSound();
         rigid.AddForce(new Vector2(shootPowerX, Random.Range(-1f, 1f)), ForceMode2D.Impulse);
+        CancelInvoke("Deactive");
         Invoke("Deactive", 4f);
     }
 

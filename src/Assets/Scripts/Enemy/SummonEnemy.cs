@@ -12,6 +12,7 @@ public class SummonEnemy : Enemy
     public int spawnNumber = 6;
     public float backMoveSpeed = 2.5f;
     public float backMoveTime = 1.5f;
+    private Coroutine moveBackCor;
     
     protected override void Start()
     {
@@ -70,7 +71,8 @@ public class SummonEnemy : Enemy
             ahriAttackParticle.transform.position = transform.position;
             ahriAttackParticle.Stop();
             ahriAttackParticle.Play();
-            StartCoroutine(MoveBack());
+            if (moveBackCor != null) StopCoroutine(moveBackCor);
+            moveBackCor = StartCoroutine(MoveBack());
 
             continousDamaged = true;
             Invoke("ReturnNormalState", 0.08f);

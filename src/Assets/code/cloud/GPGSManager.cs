@@ -84,7 +84,7 @@ public class GPGSManager : MonoBehaviour
 			if(Social.localUser.authenticated)
 			{
 				isSaving = true;
-				((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution("AhriLiteSave", DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
+				((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution("AhriLiteSave", DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => { isSaving = true; SavedGameOpened(status, game); });
 			}
 			else
 			{
@@ -100,7 +100,7 @@ public class GPGSManager : MonoBehaviour
 		if(isLogin && Social.localUser.authenticated)
 		{
 			isSaving = false;
-			((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution("AhriLiteSave", DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
+			((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution("AhriLiteSave", DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => { isSaving = false; SavedGameOpened(status, game); });
 		
 		}
 		else
@@ -117,7 +117,7 @@ public class GPGSManager : MonoBehaviour
             {
 				byte[] savedData = System.Text.Encoding.ASCII.GetBytes(SaveAndLoad.Instance.GetSaveString());
 				SavedGameMetadataUpdate update = new SavedGameMetadataUpdate.Builder()
-						.WithUpdatedPlayedTime(DateTime.Now.TimeOfDay)
+						.WithUpdatedPlayedTime(TimeSpan.FromSeconds(DataManager.Instance.sumOfPlayTime))
 						.WithUpdatedDescription("Saved Game at " + DateTime.Now)
 						.Build();
 

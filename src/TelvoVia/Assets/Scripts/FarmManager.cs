@@ -493,7 +493,7 @@ public class FarmManager : MonoBehaviour
     int seconds;
     private void SetHoursAndMinutes(float restTime)
     {
-        minutes = ((int)restTime % 3600) / 60;
+        minutes = (int)restTime / 60;
         seconds = ((int)restTime % 3600) % 60;
     }
 

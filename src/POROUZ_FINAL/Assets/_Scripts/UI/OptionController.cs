@@ -333,7 +333,7 @@ public class OptionController : MonoBehaviour
                     break;
                 case 4:
                     helpTitleText.text = "Charm";
-                    helpExplanationText.text = "Heal Health equal to " + (ExpManager.Instance.E_healRateByAP * 100).ToString("0") + "% Ability Point.\nDamage reduced by " + (ExpManager.Instance.E_damageDown * 100).ToString("0") + "%" + "for " + ExpManager.Instance.E_durationTime.ToString("0.#") + " seconds.";
+                    helpExplanationText.text = "Heal Health equal to " + (ExpManager.Instance.E_healRateByAP * 100).ToString("0") + "% Ability Point.\nDamage reduced by " + (ExpManager.Instance.E_damageDown * 100).ToString("0") + "%" + " for " + ExpManager.Instance.E_durationTime.ToString("0.#") + " seconds.";
                     helpImage.rectTransform.sizeDelta = new Vector2(100, 136);
                     break;
                 case 5:
