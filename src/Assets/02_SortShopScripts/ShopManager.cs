@@ -148,7 +148,7 @@ public class ShopManager : MonoBehaviour
         {
             for (int j = 0; j < DataManager.Instance.itemLevel[i]; j++)
             {
-                shopPro[i].sumAbility += (int)(((float)j / 5) - 1 + 1) * shopPro[i].increaseAmount * shopPro[i].basicAbility + shopPro[i].basicAbility;
+                shopPro[i].sumAbility += (int)((float)j / 5) * shopPro[i].increaseAmount * shopPro[i].basicAbility + shopPro[i].basicAbility;
             }
         }
         shopPro[4].sumAbility += poroBasicProduceGoldAmount;
@@ -165,7 +165,7 @@ public class ShopManager : MonoBehaviour
 
             DataManager.Instance.currentGold -= shopPro[itemNum].currentPrice;  // 골드 변경
 
-            shopPro[itemNum].sumAbility += Mathf.FloorToInt((DataManager.Instance.itemLevel[itemNum] / 5f) - 1 + 1) * shopPro[itemNum].increaseAmount * shopPro[itemNum].basicAbility + shopPro[itemNum].basicAbility; // 공격력 혹은 데미지 변경
+            shopPro[itemNum].sumAbility += Mathf.FloorToInt(DataManager.Instance.itemLevel[itemNum] / 5f) * shopPro[itemNum].increaseAmount * shopPro[itemNum].basicAbility + shopPro[itemNum].basicAbility; // 공격력 혹은 데미지 변경
 
             DataManager.Instance.itemLevel[itemNum]++; // 레벨 상승
 
@@ -190,9 +190,9 @@ public class ShopManager : MonoBehaviour
             shopPro[i].currentPrice = shopPro[i].basicPrice * ReplacePow(increasePriceWeight, DataManager.Instance.itemLevel[i]) + DataManager.Instance.itemLevel[i] * shopPro[i].basicPrice * 0.5;
         }
 
-        shopPro[4].currentPrice = shopPro[4].basicPrice * Mathf.Pow(increasePriceWeightForPoroGold, (float)DataManager.Instance.itemLevel[4]);
+        shopPro[4].currentPrice = shopPro[4].basicPrice * Mathf.Pow(increasePriceWeightForPoroGold, DataManager.Instance.itemLevel[4]);
 
-        shopPro[5].currentPrice = shopPro[5].basicPrice * Mathf.Pow(increasePriceWeightForPoroGoldCookie, (float)DataManager.Instance.itemLevel[5]);
+        shopPro[5].currentPrice = shopPro[5].basicPrice * Mathf.Pow(increasePriceWeightForPoroGoldCookie, DataManager.Instance.itemLevel[5]);
     }
 
     float ReplacePow(float increaseWeight, float currentLevel)

@@ -101,7 +101,7 @@ public class SaveAndLoad : MonoBehaviour
 
                     GameObject.Find("FirerootManager").GetComponent<FirerootManager>().InitReduceTimerForFeed();
 
-                    farM.sumOfPoroGold = (double)0f;
+                    farM.sumOfPoroGold = 0;
 
                     farM.InitReduceTimerForShootFood();
 

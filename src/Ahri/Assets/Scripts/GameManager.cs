@@ -180,7 +180,7 @@ public class GameManager : MonoBehaviour {
     {
         mainCameraTransform = Camera.main.transform;
 
-        GameObject newAhri = (GameObject)Instantiate(ahriSkin[DataManager.Instance.currentSkinNum], ahri.transform.position, Quaternion.identity);
+        GameObject newAhri = Instantiate(ahriSkin[DataManager.Instance.currentSkinNum], ahri.transform.position, Quaternion.identity);
 
         ahriAnimator = GameObject.Find("Ahri_Anim").GetComponent<Animator>();
         ahri_normal = GameObject.Find("Ahri_Anim");
@@ -374,7 +374,7 @@ public class GameManager : MonoBehaviour {
             {
                 SoundManager.Instance.Portal_GateSound();
 
-                GameObject portalGB = (GameObject)Instantiate(portal, portalSpawnPos[UnityEngine.Random.Range(0, portalSpawnPos.Length)].transform.position, Quaternion.identity);
+                GameObject portalGB = Instantiate(portal, portalSpawnPos[UnityEngine.Random.Range(0, portalSpawnPos.Length)].transform.position, Quaternion.identity);
                 portalGB.transform.SetParent(Camera.main.transform);
             }
         }
@@ -420,7 +420,7 @@ public class GameManager : MonoBehaviour {
 
     public void ActiveExplosionEffect(Vector3 spawnPos, int explosionNum)
     {
-        GameObject explosionGO = (GameObject)Instantiate(explosionEffect[explosionNum], spawnPos, Quaternion.identity);
+        GameObject explosionGO = Instantiate(explosionEffect[explosionNum], spawnPos, Quaternion.identity);
         Destroy(explosionGO, 2f);
     }
 
