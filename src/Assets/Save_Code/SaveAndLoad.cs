@@ -97,21 +97,21 @@ public class SaveAndLoad : MonoBehaviour
             {
                 if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "farm")
                 {
-                    FarmManager farM = GameObject.Find("FarmManager").GetComponent<FarmManager>();
+                    FarmManager farmManager = GameObject.Find("FarmManager").GetComponent<FarmManager>();
 
                     GameObject.Find("FirerootManager").GetComponent<FirerootManager>().InitReduceTimerForFeed();
 
-                    farM.sumOfPoroGold = 0;
+                    farmManager.sumOfPoroGold = 0;
 
-                    farM.InitReduceTimerForShootFood();
+                    farmManager.InitReduceTimerForShootFood();
 
-                    farM.CalculateAllPoroNumber();
+                    farmManager.CalculateAllPoroNumber();
 
-                    farM.InitGetPoroGold();
+                    farmManager.InitGetPoroGold();
 
-                    DataManager.Instance.currentGold += farM.sumOfPoroGold;
+                    DataManager.Instance.currentGold += farmManager.sumOfPoroGold;
 
-                    farM.ResetText();
+                    farmManager.ResetText();
 
                     SaveTimeData();
                 }

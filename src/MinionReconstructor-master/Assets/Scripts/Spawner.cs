@@ -45,8 +45,8 @@ public class Spawner : MonoBehaviour {
     #endregion
 
     #region MinionWave, SpawnMinion
-    IEnumerator MinionWave(int waveNum) {
-        switch (waveNum)
+    IEnumerator MinionWave(int themeNum) {
+        switch (themeNum)
         {
             case 0:
                 SpawnMiniChampion();

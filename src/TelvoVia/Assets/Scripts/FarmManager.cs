@@ -307,16 +307,16 @@ public class FarmManager : MonoBehaviour
     }
     public void CalculateBurrowRatio()
 	{
-        int temp = 0;
+        int burrowedPoroNumber = 0;
         var gos = GameObject.FindGameObjectsWithTag("Poro");
         for(int i = 0; i < gos.Length; i++)
 		{
             if(gos[i].GetComponent<PoroController>().isBurrow)
 			{
-                temp++;
+                burrowedPoroNumber++;
 			}
 		}
-        burrowRatio = (float)temp / (float)gos.Length;
+        burrowRatio = (float)burrowedPoroNumber / (float)gos.Length;
 	}
 
     private IEnumerator GetGoldByOverPoro()
