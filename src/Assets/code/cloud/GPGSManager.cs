@@ -14,7 +14,6 @@ public class GPGSManager : MonoBehaviour
 	public bool isLogin;  // 로그인 했는지
 	
     bool isSaving;
-	private static Action<bool> abv;
 	public static GPGSManager Instance
 	{
 		get
