@@ -1,4 +1,4 @@
-// The stage side of issue 11: a stage entered from the farm and left for it, its waves, Ahri's skills, the portal,
+// A stage entered from the farm and left for it: its waves, Ahri's skills, the portal,
 // the result, the level-up cards, the stage's ads, the back key, the music and the tutorial; then the rules they
 // rest on (critical hits, E and Venshi, knockback, card choice, bosses, mini champions).
 using System;
@@ -76,7 +76,7 @@ public class StageTests : Play
         return hp.Sum(p => p.Value - (p.Key == null ? 0 : Math.Max(0, Hp(p.Key))));
     }
 
-    // ------------------------------------------------------------------ jobs
+    // ------------------------------------------------------------------ play
 
     [Fact]
     public void FromTheFarmIntoAStageAndBackOneStageOn()
