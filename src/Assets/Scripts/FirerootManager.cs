@@ -21,7 +21,7 @@ public class FirerootManager : MonoBehaviour
     public Image feedAdsImage;
     public Text feedAdsText;
     public Color disableColor;
-    private Color activeColor = new Color(255 / 255f, 255 / 255f, 255 / 255f);
+    private Color activeColor = Color.white;
 
     public GameObject specialPoro;
 

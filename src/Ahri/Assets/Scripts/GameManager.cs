@@ -1478,9 +1478,9 @@ public class GameManager : MonoBehaviour {
     IEnumerator SpawnedEnemyAnimation(GameObject spawnEnemy)
     {
         Vector3 startScale = new Vector3(1f, 0f, 1f);
-        Vector3 destScale = new Vector3(1f, 1f, 1f);
+        Vector3 destScale = Vector3.one;
         Vector3 startPos = new Vector3(spawnEnemy.transform.position.x, -1f, spawnEnemy.transform.position.z);
-        Vector3 destPos = new Vector3(spawnEnemy.transform.position.x, spawnEnemy.transform.position.y, spawnEnemy.transform.position.z);
+        Vector3 destPos = spawnEnemy.transform.position;
         float lerpVal = 0;
         while(lerpVal < 1)
         {
